@@ -113,6 +113,34 @@ namespace MigViewer
 
             treeMig.Sort();
         }
+
+        /// <summary>
+        /// When nodes[i] is the last segment of a path below a folder node, it is a file: its name is
+        /// recorded under the folder's FullPath, with a '*' when the status is not "OK", and true
+        /// ends the walk. Otherwise false lets PopulateTree make the node.
+        /// </summary>
+        private bool fileCheckAndAdd(int i, string[] nodes, string[] s, TreeNode node, string fileNode, ErrorForm errForm)
+        {
+            if (node == null || i != nodes.Length - 1)
+                return false;
+
+            try
+            {
+                string name = s[1] == "OK" ? nodes[i] : nodes[i] + "*";
+                List<string> files;
+                if (!dirFiles.TryGetValue(node.FullPath, out files))
+                {
+                    files = new List<string>();
+                    dirFiles.Add(node.FullPath, files);
+                }
+                files.Add(name);
+            }
+            catch (Exception ex)
+            {
+                errForm.Report("Could not add file from node: " + fileNode + ". Error: " + ex.Message, ErrorForm.reportType.error);
+            }
+            return true;
+        }
        
         public void PopulateFiles(TreeNode dirNode, ListView fileView, ErrorForm errForm)
         {
