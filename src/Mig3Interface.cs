@@ -43,7 +43,8 @@ namespace MigViewer
 
                 if (!String.IsNullOrEmpty(m_pw))
                 {
-                    args += " " + m_pw;
+                    // Quoted, as MigInterface passes it, so that a key with spaces stays one argument.
+                    args += " \"" + m_pw.Replace("\"", "\\\"") + "\"";
                 }
 
                 p = new Process();
@@ -59,13 +60,15 @@ namespace MigViewer
 
                 //wait 0.5 seconds after exit to report 101 status
                 System.Threading.Thread.Sleep(500);
+                p.Close();
                 m_bg.ReportProgress(101);
             }
             catch (Exception ex)
             {
-                // Exceptions are collected into m_exceptionMsg instead of being thrown on the
-                // worker thread.
+                // Exceptions are collected into m_exceptionMsg and reported to the error form
+                // instead of being thrown on the worker thread.
                 m_exceptionMsg += ex.ToString();
+                m_errForm.Report(ex.ToString(), ErrorForm.reportType.error);
             }
         }
 
@@ -79,9 +82,9 @@ namespace MigViewer
 
             try
             {
-                // Lines that arrive after the process has exited are ignored, including ones still
-                // queued in the buffer.
-                if (!String.IsNullOrEmpty(e.Data) && !p.HasExited)
+                // Lines that arrive after the process has exited, still queued in the buffer, are
+                // handled too.
+                if (!String.IsNullOrEmpty(e.Data))
                 {
                     DialogResult dlgResult;
                     if (e.Data.StartsWith("The store appears to be encrypted"))

@@ -13,6 +13,7 @@ namespace MigViewer
         private const string USMT3_DIR_SUFFIX = "USMT3";
 
         private static List<string> m_log;
+        private static string m_error;
         /// <summary>
         /// Recovers the MigRecover.exe file and dependencies to provided path
         /// </summary>
@@ -33,11 +34,14 @@ namespace MigViewer
                 if (res.ToLower().EndsWith(".exe") || res.ToLower ().EndsWith (".dll"))
                 {
                     string path;
-                    Stream stream = exe.GetManifestResourceStream(res);
-                    // A single Read is assumed to fill the whole buffer from an embedded resource
-                    // stream of known Length.
-                    byte[] bytes = new byte[stream.Length];
-                    stream.Read(bytes, 0, bytes.Length);
+                    byte[] bytes;
+                    using (Stream stream = exe.GetManifestResourceStream(res))
+                    {
+                        // A single Read is assumed to fill the whole buffer from an embedded resource
+                        // stream of known Length.
+                        bytes = new byte[stream.Length];
+                        stream.Read(bytes, 0, bytes.Length);
+                    }
                     // Manifest names end in "<name>.<ext>", so the text after the second-to-last
                     // dot is kept. For "MigViewer.Resources.MigRecover.exe" this gives
                     // "MigRecover.exe". A file name with more dots is cut to its last two parts.
@@ -50,9 +54,10 @@ namespace MigViewer
                         path = tempDir + @"USMT3\";
                     }
 
-                    FileStream fstream = new FileStream(path + fname, FileMode.Create);
-                    fstream.Write(bytes, 0, bytes.Length);
-                    fstream.Close();
+                    using (FileStream fstream = new FileStream(path + fname, FileMode.Create))
+                    {
+                        fstream.Write(bytes, 0, bytes.Length);
+                    }
                 }
             }
 
@@ -89,17 +94,23 @@ namespace MigViewer
             // The log is static and is replaced on every call, so it only holds output from the
             // most recent extraction.
             m_log = new List<string>();
+            m_error = null;
 
             string args = "/i:\"" + pathExtractInclusion;
             //Append wildcard to include subfolders, but only when it's a folder
             if (isFolder)
                 args += @"\*";//Extracting a folder requires a \* after it to extract all files inside it, files only extract just the file
             
+            // A trailing backslash, as in a drive root "D:\", is doubled so that it does not escape
+            // the closing quote.
+            if (pathToExtractTo.EndsWith("\\"))
+                pathToExtractTo += "\\";
             args += "\" \"" + MigPath + "\" \"" + pathToExtractTo + "\"";
 
-            // A null password adds nothing. An empty string still appends a trailing space.
-            if (PW != null)
-                args += " " + PW;
+            // A null or empty password adds nothing. Any other is quoted, as MigInterface passes
+            // it, so that a key with spaces stays one argument.
+            if (!String.IsNullOrEmpty(PW))
+                args += " \"" + PW.Replace("\"", "\\\"") + "\"";
 
             p.StartInfo = new ProcessStartInfo(tempDir + "MigRecover.exe", args);
             p.StartInfo.RedirectStandardOutput = true;
@@ -112,6 +123,10 @@ namespace MigViewer
             p.Start();
             p.BeginOutputReadLine();
             p.WaitForExit();            
+            p.Close();
+            // An error line from the tool fails the extraction, so that the caller can report it.
+            if (m_error != null)
+                throw new ApplicationException(m_error);
         }
 
         private static void p_dataExtract(object sender, DataReceivedEventArgs e)
@@ -119,9 +134,10 @@ namespace MigViewer
             if (!String.IsNullOrEmpty(e.Data))
             {
                 m_log.Add(e.Data);
-                // An output line containing "error" closes the process handle. WaitForExit may
-                // then return early or throw, depending on timing.
-                Utility.checkForError(e.Data, (Process)sender);
+                // An output line containing "error" closes the process handle and is kept for
+                // MigExtractFiles to throw. WaitForExit may then return early or throw, depending on
+                // timing.
+                m_error = Utility.checkForError(e.Data, (Process)sender) ?? m_error;
             }
         }
     }

@@ -88,6 +88,7 @@ namespace MigViewer
 
                 //icky bad hack, but there's async nature to things sometimes
                 System.Threading.Thread.Sleep(500);
+                p.Close();
                 // 101 lies outside any percentage the output handler reports, so the receiving
                 // side can treat it as a distinct signal.
                 m_bg.ReportProgress(101);     
@@ -112,12 +113,14 @@ namespace MigViewer
 
                 // STATUS.TXT is written by the tool into the temp directory and read as UTF-16
                 // text; each line becomes one list entry.
-                StreamReader sr = new StreamReader(m_tempDir + "STATUS.TXT", Encoding.Unicode);
-                String line;
-
-                while ((line = sr.ReadLine()) != null)
+                using (StreamReader sr = new StreamReader(m_tempDir + "STATUS.TXT", Encoding.Unicode))
                 {
-                    retList.Add(line);
+                    String line;
+
+                    while ((line = sr.ReadLine()) != null)
+                    {
+                        retList.Add(line);
+                    }
                 }
 
                 return retList;
@@ -141,8 +144,8 @@ namespace MigViewer
             int perc = -1;
             try
             {
-                // Runs on a thread-pool thread; lines arriving after the tool exits are ignored.
-                if (!String.IsNullOrEmpty(e.Data) && !p.HasExited)
+                // Runs on a thread-pool thread, also for lines arriving after the tool exits.
+                if (!String.IsNullOrEmpty(e.Data))
                 {
                     if (e.Data.StartsWith("The store appears to be encrypted"))
                     {

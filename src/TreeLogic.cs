@@ -33,11 +33,13 @@ namespace MigViewer
                     continue;
                 }
                 string[] s = fileNode.Split('\t');
-                // Entries that fail this check are reported but still processed. A line without a
-                // tab then throws when s[1] is read.
+                // Entries that fail this check are reported; one without a tab is also skipped, as
+                // s[1] is read below.
                 if (s.Length < 2 || s.Length > 3)
                 {
                     errForm.Report("Split node down to filepath and status, but received less or more than 2 results? Node: " + fileNode, ErrorForm.reportType.error);
+                    if (s.Length < 2)
+                        continue;
                 }
 
                 var nodes = s[0].Split('\\');

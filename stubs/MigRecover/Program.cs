@@ -3,18 +3,15 @@
 // store that is a zip archive of files under their Windows paths ("C:/Users/bob/a.txt"), or such
 // a zip encrypted as `openssl enc -aes-256-cbc -pbkdf2 -pass pass:KEY` writes it:
 //   /v "<store>" "<dir>" ["<key>"]          verify the store and write <dir>\STATUS.TXT
-//   /i:"<path>" "<store>" "<dest>" [key]    extract one file, or a folder given as <path>\*
-//   "<store>" "<dest>" [key]                extract the whole store (USMT 3)
+//   /i:"<path>" "<store>" "<dest>" ["<key>"]  extract one file, or a folder given as <path>\*
+//   "<store>" "<dest>" ["<key>"]            extract the whole store (USMT 3)
 // Only lines that report a failure hold the word "Error": MigViewer treats every such line as one.
-// MigViewer ignores lines that reach it after the tool has exited, so the tool waits a moment
-// after its last line before it exits.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading;
 
 namespace MigRecover
 {
@@ -22,10 +19,7 @@ namespace MigRecover
     {
         static int Main(string[] args)
         {
-            int exitCode = Run(args);
-            Console.Out.Flush();
-            Thread.Sleep(500);
-            return exitCode;
+            return Run(args);
         }
 
         private static int Run(string[] args)

@@ -57,7 +57,7 @@ namespace MigViewer.Tests
                 return zipFile;
 
             string store = Path.Combine(m_dir, "store.MIG");
-            ProcessStartInfo openssl = new ProcessStartInfo("openssl", "enc -aes-256-cbc -pbkdf2 -pass pass:" + key + " -in " + zipFile + " -out " + store);
+            ProcessStartInfo openssl = new ProcessStartInfo("openssl", "enc -aes-256-cbc -pbkdf2 -pass \"pass:" + key + "\" -in " + zipFile + " -out " + store);
             openssl.UseShellExecute = false;
             using (Process p = Process.Start(openssl))
                 p.WaitForExit();
@@ -79,6 +79,8 @@ namespace MigViewer.Tests
 
             Assert.Equal(new[] { "C:\\Users\\bob\\a.txt\tOK", "C:\\Users\\bob\\Docs\\b.txt\tOK" }, lines);
             Assert.Contains(m_errForm.m_reports, r => r.Type == ErrorForm.reportType.log && r.ErrorText == "Verifying files. 100% completed.");
+            // The status file is let go, so that the tool can write it again for the next store.
+            File.Open(m_tempDir + "STATUS.TXT", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
 
         [Fact]
@@ -95,27 +97,31 @@ namespace MigViewer.Tests
         }
 
         [Fact]
-        public void Extract_WritesOneFolderWithAllItHolds_AndOneFileAlone()
+        public void Extract_WritesOneFolderWithAllItHolds_AndOneFileAlone_AlsoWithAKeyHoldingASpace()
         {
-            string store = MakeStore(null, "C:/Users/bob/Docs/b.txt", "C:/Users/bob/Docs/Old/c.txt", "C:/Users/bob/a.txt", "C:/Users/bob/z.txt");
+            string[] paths = { "C:/Users/bob/Docs/b.txt", "C:/Users/bob/Docs/Old/c.txt", "C:/Users/bob/a.txt", "C:/Users/bob/z.txt" };
             string dest = Path.Combine(m_dir, "out");
 
-            MigFiles.MigExtractFiles(m_tempDir, store, "C:\\Users\\bob\\Docs", true, dest, null);
-            MigFiles.MigExtractFiles(m_tempDir, store, "C:\\Users\\bob\\a.txt", false, dest, null);
+            MigFiles.MigExtractFiles(m_tempDir, MakeStore(null, paths), "C:\\Users\\bob\\Docs", true, dest, null);
+            MigFiles.MigExtractFiles(m_tempDir, MakeStore("my key", paths), "C:\\Users\\bob\\a.txt", false, dest, "my key");
 
             Assert.Equal(new[] { "C/Users/bob/Docs/Old/c.txt", "C/Users/bob/Docs/b.txt", "C/Users/bob/a.txt" }, FilesUnder(dest));
             Assert.Equal("C:/Users/bob/a.txt", File.ReadAllText(Path.Combine(dest, "C/Users/bob/a.txt")));
         }
 
         [Fact]
-        public void Usmt3Extract_WritesTheWholeStore()
+        public void Usmt3Extract_WritesTheWholeStore_AndReportsAToolThatFailsToStart()
         {
-            string store = MakeStore("k3y", "C:/Users/bob/a.txt", "D:/Data/d.bin");
+            string store = MakeStore("k 3y", "C:/Users/bob/a.txt", "D:/Data/d.bin");
             string dest = Path.Combine(m_dir, "usmt3");
 
-            new Mig3Interface(m_worker, store, dest, "k3y", m_errForm).MigProcess(m_tempDir + "USMT3\\");
+            new Mig3Interface(m_worker, store, dest, "k 3y", m_errForm).MigProcess(m_tempDir + "USMT3\\");
 
             Assert.Equal(new[] { "C/Users/bob/a.txt", "D/Data/d.bin" }, FilesUnder(dest));
+            Assert.DoesNotContain(m_errForm.m_reports, r => r.Type == ErrorForm.reportType.error);
+
+            new Mig3Interface(m_worker, store, dest, "k 3y", m_errForm).MigProcess(m_dir + "\\no-tool\\");
+            Assert.Contains(m_errForm.m_reports, r => r.Type == ErrorForm.reportType.error && r.ErrorText.Contains("MigRecover.exe"));
         }
     }
 }

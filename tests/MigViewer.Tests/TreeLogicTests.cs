@@ -54,11 +54,12 @@ namespace MigViewer.Tests
         }
 
         [Fact]
-        public void PopulateTree_ReportsAnEmptyLineAsAnError_SkipsIt_AndShowsTheErrorWindow()
+        public void PopulateTree_ReportsAnEmptyOrTablessLineAsAnError_SkipsIt_AndShowsTheErrorWindow()
         {
-            m_logic.PopulateTree(new List<string> { "", "C:\\a.txt\tOK" }, m_tree, m_errForm);
+            m_logic.PopulateTree(new List<string> { "", "loose.txt", "C:\\a.txt\tOK" }, m_tree, m_errForm);
 
             Assert.Contains(m_errForm.m_reports, r => r.Type == ErrorForm.reportType.error && r.ErrorText.StartsWith("Received empty filename"));
+            Assert.Contains(m_errForm.m_reports, r => r.Type == ErrorForm.reportType.error && r.ErrorText.EndsWith("Node: loose.txt"));
             Assert.Equal(new[] { "C:" }, m_tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.True(m_errForm.Visible);
         }
