@@ -23,8 +23,8 @@ namespace MigViewer
             String[] resources = exe.GetManifestResourceNames();
             Directory.CreateDirectory(tempDir);
             // The USMT3 folder is tempDir plus the suffix with no separator, so tempDir is
-            // expected to end in a backslash. Line 42 and the MigRecover.exe path make the same
-            // assumption.
+            // expected to end in a backslash. The USMT3 resource path below and the MigRecover.exe
+            // path make the same assumption.
             Directory.CreateDirectory(tempDir + USMT3_DIR_SUFFIX);
 
             foreach (var res in resources)
@@ -51,7 +51,7 @@ namespace MigViewer
                     // subfolder. This keeps both tool sets side by side under one temp root.
                     if (res.ToLower().Contains("usmt3"))
                     {
-                        path = tempDir + @"USMT3\";
+                        path = tempDir + USMT3_DIR_SUFFIX + @"\";
                     }
 
                     using (FileStream fstream = new FileStream(path + fname, FileMode.Create))
