@@ -104,8 +104,8 @@ namespace MigViewer
         /// <summary>
         /// Parses the output of MigRecover to create a list of strings that describe the changed files
         /// </summary>
-        /// <param name="m_tempDir"></param>
-        private List<String> MigParseStatusFile(String m_tempDir)
+        /// <param name="tempDir"></param>
+        private List<String> MigParseStatusFile(String tempDir)
         {
             try
             {
@@ -113,7 +113,7 @@ namespace MigViewer
 
                 // STATUS.TXT is written by the tool into the temp directory and read as UTF-16
                 // text; each line becomes one list entry.
-                using (StreamReader sr = new StreamReader(m_tempDir + "STATUS.TXT", Encoding.Unicode))
+                using (StreamReader sr = new StreamReader(tempDir + "STATUS.TXT", Encoding.Unicode))
                 {
                     String line;
 
@@ -169,9 +169,8 @@ namespace MigViewer
                     {
                         // Takes the two characters after the prefix, e.g. "Verifying files. 47%
                         // ..." gives 47; a single digit such as "5%" gives "5%", fails to parse
-                        // and leaves perc at 0.
-                        String perentage = e.Data.Substring("Verifying files. ".Length, 2);
-                        int.TryParse(perentage, out perc);
+                        // and sets perc to 0.
+                        int.TryParse(e.Data.Substring("Verifying files. ".Length, 2), out perc);
                     }
 
                     if (e.Data.StartsWith("Extracting files. 100% completed."))
