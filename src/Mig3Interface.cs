@@ -77,7 +77,6 @@ namespace MigViewer
         /// </summary>
         private void p_OutputDataReceived(object sender, System.Diagnostics.DataReceivedEventArgs e)
         {
-            string lastMsg;
             int status = -1;
 
             try
@@ -105,10 +104,9 @@ namespace MigViewer
                     if (e.Data.StartsWith("Extracting files.") && e.Data.Contains("%"))
                     {
                         // Exactly two characters after the prefix are read. "Extracting files. 45%
-                        // ..." gives 45, "7%" gives "7%", which fails to parse and leaves -1, and
+                        // ..." gives 45, "7%" gives "7%", which fails to parse and sets 0, and
                         // "100%" gives 10.
-                        lastMsg = e.Data.Substring("Extracting files. ".Length, 2);
-                        int.TryParse(lastMsg, out status);
+                        int.TryParse(e.Data.Substring("Extracting files. ".Length, 2), out status);
                     }
                     if (e.Data.StartsWith("Extracting files. 100% completed."))
                     {
