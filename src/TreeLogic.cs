@@ -18,34 +18,34 @@ namespace MigViewer
         /// Each entry is "path\tstatus". The first path segment becomes a root node, and later
         /// segments are nested under it by key.
         /// </summary>
-        public void PopulateTree(List<string> m_statusTxtFile, TreeView treeMig, ErrorForm errForm)
+        public void PopulateTree(List<string> statusTxtFile, TreeView treeMig, ErrorForm errForm)
         {
             treeMig.Nodes.Clear();
             TreeNode node =null;
             int IntScan = 0;
             bool hasAlreadyNotifiedOfUSMT3File = false;
 
-            foreach (string fileNode in m_statusTxtFile)
+            foreach (string fileNode in statusTxtFile)
             {
                 if (String.IsNullOrEmpty(fileNode))
                 {
                     errForm.Report("Received empty filename for a file, skipping.", ErrorForm.reportType.error);
                     continue;
                 }
-                string[] s = fileNode.Split('\t');
+                string[] fields = fileNode.Split('\t');
                 // Entries that fail this check are reported; one without a tab is also skipped, as
-                // s[1] is read below.
-                if (s.Length < 2 || s.Length > 3)
+                // fields[1] is read below.
+                if (fields.Length < 2 || fields.Length > 3)
                 {
                     errForm.Report("Split node down to filepath and status, but received less or more than 2 results? Node: " + fileNode, ErrorForm.reportType.error);
-                    if (s.Length < 2)
+                    if (fields.Length < 2)
                         continue;
                 }
 
-                var nodes = s[0].Split('\\');
+                var nodes = fields[0].Split('\\');
                 for (int i = 0; i < nodes.Length; i++)
                 {
-                    if(fileCheckAndAdd(i,nodes,s,node,fileNode,errForm))
+                    if(fileCheckAndAdd(i,nodes,fields,node,fileNode,errForm))
                         break;
 
                     if (node == null)
@@ -56,10 +56,10 @@ namespace MigViewer
 
                             // A root without ':' is a bare file at the top level. Its icon is
                             // taken from the status, and only the exact "OK" counts as good.
-                            if (!s[0].Contains(':'))
+                            if (!fields[0].Contains(':'))
                             {
                                 imgKey = "file_OK";
-                                if (s[1] != "OK")
+                                if (fields[1] != "OK")
                                     imgKey = "file_bad";
                             }
 
@@ -121,14 +121,14 @@ namespace MigViewer
         /// recorded under the folder's FullPath, with a '*' when the status is not "OK", and true
         /// ends the walk. Otherwise false lets PopulateTree make the node.
         /// </summary>
-        private bool fileCheckAndAdd(int i, string[] nodes, string[] s, TreeNode node, string fileNode, ErrorForm errForm)
+        private bool fileCheckAndAdd(int i, string[] nodes, string[] fields, TreeNode node, string fileNode, ErrorForm errForm)
         {
             if (node == null || i != nodes.Length - 1)
                 return false;
 
             try
             {
-                string name = s[1] == "OK" ? nodes[i] : nodes[i] + "*";
+                string name = fields[1] == "OK" ? nodes[i] : nodes[i] + "*";
                 List<string> files;
                 if (!dirFiles.TryGetValue(node.FullPath, out files))
                 {
@@ -148,7 +148,7 @@ namespace MigViewer
         {
             fileView.Items.Clear();
             List<String> fileList;
-            string color;
+            string imgKey;
             foreach (TreeNode node in dirNode.Nodes)
             {
                 fileView.Items.Add(node.Text, "folder");
@@ -167,13 +167,13 @@ namespace MigViewer
                         // and selects the red icon.
                         if (file.EndsWith("*"))
                         {
-                            color = "file_bad";
+                            imgKey = "file_bad";
                         }
                         else
                         {
-                            color = "file_OK";
+                            imgKey = "file_OK";
                         }
-                        fileView.Items.Add(file.TrimEnd(new char[] { '*' }), color);
+                        fileView.Items.Add(file.TrimEnd(new char[] { '*' }), imgKey);
                     }
                     catch (Exception ex)
                     {
